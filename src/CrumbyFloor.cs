@@ -1,0 +1,27 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Power-up that drops every block in the stepped-on group.
+/// </summary>
+public class CrumbyFloor : PowerUp
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        this.powerUpName = "CrumbyFloor";
+    }
+
+    protected override void PowerUpFunc(List<Block> blocks, Player player)
+    {
+        SoundManager.instance.PlaySound("CrumbyFloor");
+        foreach(Block block in blocks)
+        {
+            // Dynamic body with gravity 3 makes the blocks fall; Block.Update then respawns them
+            // once below y = -30.
+            block.GetComponent<Rigidbody2D>().isKinematic = false;
+            block.GetComponent<Rigidbody2D>().gravityScale = 3f;
+        }
+    }
+
+}
