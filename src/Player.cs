@@ -84,8 +84,9 @@ public class Player : MonoBehaviour
     }
     private void Update()
     {
-        // Falling below y -45 counts as leaving the arena and costs a life.
-        if(transform.position.y < -45f)
+        // Falling below y -45 counts as leaving the arena and costs a life, once per fall: the
+        // respawn freeze keeps it from counting again while the player waits below.
+        if(transform.position.y < -45f && !playerMovement.isUnableToMove)
         {
             TakeDamage();
         }

@@ -1,8 +1,15 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
-public class MainMenu : MonoBehaviour
+public class MenuManager : MonoBehaviour
 {
+    public static MenuManager instance;
+
+    void Awake()
+    {
+        instance = this;
+    }
+
     public void LoadScene(string scene)
     {
         SceneManager.LoadScene(scene);
