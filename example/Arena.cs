@@ -146,10 +146,10 @@ public static partial class Scenes
         }
         GameObject right = Sensor<RightColCheck>("RightCheck", 1.2f, -1.3f, 0.4f, 0.4f);
         Sensor<LeftColCheck>("LeftCheck", -1.2f, -1.3f, 0.4f, 0.4f);
-        GameObject jumpCheck = Sensor<JumpColCheck>("JumpCheck", 0, 4.5f, 1, 3);
-        Sensor<ForwardJumpColCheck>("ForwardJumpCheck", 4, -1.3f, 1, 0.6f);
         GameObject move = Obj("MovementAI", 0, 0, ai);
         GameObject jump = Obj("JumpAI", 0, 0, ai);
+        GameObject jumpCheck = Sensor<JumpColCheck>("JumpCheck", 0, 4.5f, 1, 3, jump);
+        Sensor<ForwardJumpColCheck>("ForwardJumpCheck", 4, -1.3f, 1, 0.6f, jump);
         MovementAI movementAI = move.AddComponent<MovementAI>();
         movementAI.rightCheck = right;
         movementAI.jumpAIGO = jump;
