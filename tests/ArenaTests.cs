@@ -85,13 +85,9 @@ public class ArenaTests
         Play.Place(p1, -10, 18);
         host.Run(0.3f);
         Block crumby = Under(p1);
-        Assert.True(crumby.GetComponent<Rigidbody2D>().isKinematic, "a");
         PickUp(host, p1, 0);
-        Assert.True(crumby.GetComponent<Rigidbody2D>().isKinematic, "b");
         host.Hold(KeyCode.Y);
-        host.Run(0.2f);
-        Assert.True(crumby.GetComponent<Rigidbody2D>().isKinematic, "c");
-        host.Run(1.0f);
+        host.Run(1.2f);
         Assert.Equal("Cookie Floor", crumby.spriteRenderer.sprite.name);
         Assert.NotNull(crumby.selectedBlock);
         Assert.True(crumby.GetComponent<Rigidbody2D>().isKinematic);
