@@ -17,6 +17,8 @@ public class CrumbyFloor : PowerUp
         SoundManager.instance.PlaySound("CrumbyFloor");
         foreach(Block block in blocks)
         {
+            // A neighbour that was destroyed and rebuilt stays in the list as a destroyed block.
+            if (block == null) continue;
             // Dynamic body with gravity 3 makes the blocks fall; Block.Update then respawns them
             // once below y = -30.
             block.GetComponent<Rigidbody2D>().isKinematic = false;

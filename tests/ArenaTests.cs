@@ -120,6 +120,27 @@ public class ArenaTests
     }
 
     [Fact]
+    public void CrumbyFloorFiresOnceOnAGroupWithARebuiltNeighbour()
+    {
+        Host host = Play.Fight();
+        Player p1 = Play.P(0), p2 = Play.P(1);
+        Block left = Under(Play.P(0));
+        left.StartCoroutine(left.DestroyBlock());
+        Play.Place(p1, -10, 18);
+        host.Run(2.5f);
+        Block crumby = Under(p1);
+        PickUp(host, p1, 0);
+        host.Hold(KeyCode.Y);
+        host.Run(1.2f);
+        Play.Place(p1, 2, 18);
+        Play.Place(p2, -10, 18.3f);
+        host.Run(0.5f);
+        Assert.Equal(1, Play.Count(host, "sound CrumbyFloor"));
+        Assert.Equal(0, Play.Count(host, "error"));
+        Assert.False(crumby.adjacentBlocks.Find(b => b && b != crumby).GetComponent<Rigidbody2D>().isKinematic);
+    }
+
+    [Fact]
     public void CrystalsSpawnRegisterAndArePickedUpToAtMostThree()
     {
         Host host = Play.Match(4);
