@@ -20,8 +20,9 @@ public class Host
     public Host(string scene = "Menu", Action<string> output = null)
     {
         this.output = output ?? (_ => { });
-        Time.time = 0f; Time.timeScale = 1f; Time.frameCount = 0;
+        Time.time = 0f; Time.timeScale = 1f;
         Engine.QuitRequested = false;
+        Input.ReleaseAll();
         UnityEngine.Random.InitState(1);
         Engine.Log = Write;
         Scenes.Register();

@@ -32,12 +32,13 @@ public class AITests
         Play.P(2).gameObject.SetActive(false);
         Play.P(3).gameObject.SetActive(false);
         host.Run(4.1f);
-        for (int k = 0; k < 3; k++)
+        picked.Clear();
+        for (int frame = 0; frame < 360; frame++)
         {
-            Assert.Equal(Play.P(1).transform, Brain(0).target);
-            host.Run(2f);
+            host.Run(1f / 60f);
+            if (Brain(0).target != Brain(0).safePoint) picked.Add(Brain(0).target);
         }
-
+        Assert.Equal(Play.P(1).transform, Assert.Single(picked));
     }
 
     [Fact]

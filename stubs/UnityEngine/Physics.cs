@@ -18,7 +18,6 @@ namespace UnityEngine
     {
         public Vector2 velocity;
         public float gravityScale = 1f;
-        public float mass = 1f;
         RigidbodyType2D type;
 
         public RigidbodyType2D bodyType
@@ -36,7 +35,7 @@ namespace UnityEngine
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
             if (type != RigidbodyType2D.Dynamic) return;
-            velocity += mode == ForceMode2D.Impulse ? force / mass : force / mass * Time.deltaTime;
+            velocity += mode == ForceMode2D.Impulse ? force : force * Time.deltaTime;
         }
     }
 
@@ -68,16 +67,11 @@ namespace UnityEngine
     public class Collision2D
     {
         public GameObject gameObject { get; internal set; }
-        public Collider2D collider { get; internal set; }
-        public Transform transform => gameObject.transform;
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider { get; internal set; }
-        public Vector2 point { get; internal set; }
-        public float distance { get; internal set; }
-        public Transform transform => collider?.transform;
         public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
@@ -105,7 +99,7 @@ namespace UnityEngine
                 if (near < bestDistance)
                 {
                     bestDistance = near;
-                    best = new RaycastHit2D { collider = c, distance = near, point = origin + dir * near };
+                    best = new RaycastHit2D { collider = c };
                 }
             }
             return best;
@@ -232,8 +226,8 @@ namespace UnityEngine
             }
             else
             {
-                Engine.SendMessage(a.gameObject, "OnCollision" + phase + "2D", new Collision2D { gameObject = b.gameObject, collider = b });
-                Engine.SendMessage(b.gameObject, "OnCollision" + phase + "2D", new Collision2D { gameObject = a.gameObject, collider = a });
+                Engine.SendMessage(a.gameObject, "OnCollision" + phase + "2D", new Collision2D { gameObject = b.gameObject });
+                Engine.SendMessage(b.gameObject, "OnCollision" + phase + "2D", new Collision2D { gameObject = a.gameObject });
             }
         }
     }
