@@ -55,7 +55,13 @@ public class AITests
 
         Play.P(1).gameObject.SetActive(false);
         Play.P(2).gameObject.SetActive(false);
-        host.Run(6f);
+        bool forwardJumped = false;
+        for (int frame = 0; frame < 360; frame++)
+        {
+            host.Run(1f / 60f);
+            forwardJumped |= bot.aiGO.GetComponentInChildren<JumpAI>().isForwardJumping;
+        }
+        Assert.True(forwardJumped);
         Play.Place(Play.P(0), 2, 30);
         Play.P(0).GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Static;
         Play.Place(bot, 2, 18);

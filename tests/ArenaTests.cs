@@ -194,6 +194,7 @@ public class ArenaTests
         host.Run(1f);
         Assert.Equal(1, Play.Count(host, "instantiated BirdGoingRight"));
         Assert.Equal(1, Play.Count(host, "instantiated BirdGoingLeft"));
+        Assert.True(Find("BirdGoingRight(Clone)").transform.position.x > -35f && Find("BirdGoingLeft(Clone)").transform.position.x < 35f);
         host.Run(15.1f);
         Assert.Equal(1, Play.Count(host, "sound Hazard"));
         Assert.Equal(1, Play.Count(host, "instantiated WarningSign"));
@@ -201,6 +202,9 @@ public class ArenaTests
         Assert.Equal(1, Play.Count(host, "instantiated SnowPunch"));
         host.Run(6.1f);
         Assert.Equal(1, Play.Count(host, "instantiated SnowBall(Clone)"));
+        host.Run(6f);
+        Assert.Equal(1, Play.Count(host, "instantiated SnowBallRight(Clone)"));
+        Assert.Equal(3, Play.Count(host, "sound Hazard"));
     }
 
     [Fact]

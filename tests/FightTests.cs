@@ -168,8 +168,10 @@ public class FightTests
         Block underfoot = Physics2D.Raycast(p1.transform.position, Vector2.down, 2f, 1 << Scenes.BlockLayer).collider.GetComponent<Block>();
         var ui = p1.GetComponent<PlayerUI>();
         ui.UpdateUltProgress(100f);
+        Transform camera = GameObject.FindGameObjectWithTag("MainCamera").transform;
         host.Hold(KeyCode.U);
         host.Run(0.05f);
+        Assert.NotEqual(new Vector3(0, 20, -10), camera.position);
         Assert.Equal(0.15f, Time.timeScale, 2);
         Assert.Equal(0f, ui.currentUltValue);
         host.Run(1.5f);
@@ -183,6 +185,7 @@ public class FightTests
         Assert.True(destroyed > 5);
         host.Run(2f);
         Assert.Equal(destroyed, Play.Count(host, "Block(Clone)"));
+        Assert.Equal(new Vector3(0, 20, -10), camera.position);
 
         ui.UpdateUltProgress(100f);
         host.Hold(KeyCode.U);
