@@ -7,14 +7,19 @@ public class ArenaTests
     static Block Under(Component fighter) =>
         Physics2D.Raycast(fighter.transform.position, Vector2.down, 2f, 1 << Scenes.BlockLayer).collider.GetComponent<Block>();
 
+    static Block StandOn(Host host, Player fighter, float x)
+    {
+        Play.Place(fighter, x, 18);
+        host.Run(0.3f);
+        return Under(fighter);
+    }
+
     [Fact]
     public void TrapTintsTheBlockAndDropsAnEnemyButNotItsOwnerOrAnArmouredFighter()
     {
         Host host = Play.Fight();
         Player p1 = Play.P(0), p2 = Play.P(1);
-        Play.Place(p1, -10, 18);
-        host.Run(0.3f);
-        Block trapped = Under(p1);
+        Block trapped = StandOn(host, p1, -10);
         host.Hold(KeyCode.T);
         host.Run(0.1f);
         Assert.Equal(Color.red, trapped.spriteRenderer.color);
@@ -82,9 +87,7 @@ public class ArenaTests
     {
         Host host = Play.Fight();
         Player p1 = Play.P(0), p2 = Play.P(1);
-        Play.Place(p1, -10, 18);
-        host.Run(0.3f);
-        Block crumby = Under(p1);
+        Block crumby = StandOn(host, p1, -10);
         PickUp(host, p1, 0);
         host.Hold(KeyCode.Y);
         host.Run(1.2f);
@@ -102,9 +105,7 @@ public class ArenaTests
         Assert.All(crumby.adjacentBlocks, b => Assert.False(b.GetComponent<Rigidbody2D>().isKinematic));
 
         host.Run(3f);
-        Play.Place(p1, 10, 18);
-        host.Run(0.3f);
-        Block trampoline = Under(p1);
+        Block trampoline = StandOn(host, p1, 10);
         PickUp(host, p1, 1);
         host.Hold(KeyCode.Y);
         host.Run(1.2f);
