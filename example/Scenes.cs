@@ -189,8 +189,7 @@ public static partial class Scenes
         GameManager manager = new GameObject("GameManager").AddComponent<GameManager>();
         manager.isTutorialMode = tutorial;
         manager.isSpawnBird = !tutorial;
-        manager.characterAIs = Fighters.ConvertAll(f => f.aiGO).ToArray();
-        if (tutorial) manager.characterAIs = new[] { Fighters[0].aiGO, Fighters[1].aiGO, Fighters[0].aiGO, Fighters[1].aiGO };
+        manager.characterAIs = tutorial ? new[] { Fighters[0].aiGO, Fighters[1].aiGO, Fighters[0].aiGO, Fighters[1].aiGO } : Fighters.ConvertAll(f => f.aiGO).ToArray();
         List<Player> humans = tutorial ? Fighters.GetRange(0, 1) : Fighters;
         manager.players = humans.ConvertAll(f => f.GetComponent<PlayerMovement>()).ToArray();
         manager.playersAtk = humans.ConvertAll(f => f.GetComponent<PlayerAttack>()).ToArray();

@@ -45,11 +45,16 @@ public class FightTests
         Assert.Equal(24f, p1.transform.position.y, 0);
     }
 
+    static void SideBySide(Player p1, Player p2, float y = 18)
+    {
+        Play.Place(p1, -6, y);
+        Play.Place(p2, -4, y);
+    }
+
     static (Host host, Player p1, Player p2) Facing()
     {
         Host host = Play.Fight();
-        Play.Place(Play.P(0), -6, 18);
-        Play.Place(Play.P(1), -4, 18);
+        SideBySide(Play.P(0), Play.P(1));
         Play.Face(Play.P(0), true);
         host.Run(0.2f);
         return (host, Play.P(0), Play.P(1));
@@ -71,8 +76,7 @@ public class FightTests
         host.Run(0.1f);
         Assert.Equal(2, Play.Count(host, "sound Hit"));
 
-        Play.Place(p1, -6, 34);
-        Play.Place(p2, -4, 34);
+        SideBySide(p1, p2, 34);
         host.Run(0.1f);
         host.Hold(KeyCode.F);
         host.Run(0.05f);
@@ -81,8 +85,7 @@ public class FightTests
         Assert.Equal(25f, p1.GetComponent<PlayerUI>().currentUltValue);
 
         host.Run(2f);
-        Play.Place(p1, -6, 18);
-        Play.Place(p2, -4, 18);
+        SideBySide(p1, p2);
         host.Run(0.5f);
         p2.GetComponent<PlayerUI>().currentUltValue = 20;
         host.Hold(KeyCode.L);
@@ -108,8 +111,7 @@ public class FightTests
         for (int crystals = 1; crystals <= 3; crystals++)
         {
             host.Run(2f);
-            Play.Place(p1, -6, 18);
-            Play.Place(p2, -4, 18);
+            SideBySide(p1, p2);
             host.Run(1.5f);
             power.powerCrystalCount = crystals;
             ui.powerCrystalAmount = crystals;
@@ -123,8 +125,7 @@ public class FightTests
         }
 
         host.Run(3f);
-        Play.Place(p1, -6, 18);
-        Play.Place(p2, -4, 18);
+        SideBySide(p1, p2);
         host.Run(1.5f);
         p2.GetComponent<PlayerUI>().currentUltValue = 20;
         host.Hold(KeyCode.L);
