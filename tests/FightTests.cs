@@ -38,6 +38,16 @@ public class FightTests
         host.Run(1f);
         Assert.Equal(18f, p1.transform.position.y, 0);
 
+        Play.Place(p1, 8.48f, 18);
+        host.Run(0.5f);
+        host.Hold(KeyCode.W);
+        host.Run(1.5f);
+        Assert.Equal(24f, p1.transform.position.y, 0);
+        host.Hold(KeyCode.S);
+        host.Run(1.5f);
+        Assert.Equal(18f, p1.transform.position.y, 0);
+        Assert.Equal(5, p1.playerLife);
+
         Play.Place(p1, -16, 24);
         host.Run(0.5f);
         host.Hold(KeyCode.S);

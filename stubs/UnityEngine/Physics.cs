@@ -190,7 +190,10 @@ namespace UnityEngine
             return aMin.x < bMax.x - margin && bMin.x < aMax.x - margin && aMin.y < bMax.y - margin && bMin.y < aMax.y - margin;
         }
 
-        /// <summary>Pushes out along the axis on which the two did not overlap before the step, else the shallower one.</summary>
+        /// <summary>
+        /// Pushes out sideways only a body that came in from the side; any other is pushed up or down, so that two
+        /// solids side by side hold a body that sinks into both as one would.
+        /// </summary>
         static void PushOut(Collider2D d, Collider2D other, Rigidbody2D rb, Dictionary<Rigidbody2D, Vector2> moved, Rigidbody2D otherBody)
         {
             if (!Overlap(d, other, 0.0001f)) return;
@@ -202,7 +205,7 @@ namespace UnityEngine
             bool wasBelow = dMax.y - dStep.y <= oMin.y - oStep.y + 0.01f;
             bool wasBeside = dMax.x - dStep.x <= oMin.x - oStep.x + 0.01f || dMin.x - dStep.x >= oMax.x - oStep.x - 0.01f;
             float up = oMax.y - dMin.y, down = dMax.y - oMin.y, left = dMax.x - oMin.x, right = oMax.x - dMin.x;
-            bool vertical = wasAbove || wasBelow || (!wasBeside && Math.Min(up, down) <= Math.Min(left, right));
+            bool vertical = wasAbove || wasBelow || !wasBeside;
             Vector3 push;
             if (vertical)
             {
