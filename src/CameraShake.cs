@@ -8,6 +8,9 @@ public class CameraShake : MonoBehaviour
 {
     public static CameraShake instance;
 
+    private Vector3 restPosition;
+    private bool isShaking;
+
     private void Awake()
     {
         instance = this;
@@ -15,22 +18,28 @@ public class CameraShake : MonoBehaviour
 
     public void ShakeCamera(float duration, float magnitude)
     {
+        // A shake that cuts in on another returns to where the camera rested before the first.
+        if (!isShaking)
+        {
+            restPosition = transform.localPosition;
+        }
         StopAllCoroutines();
         StartCoroutine(Shake(duration, magnitude));
     }
 
     IEnumerator Shake(float duration, float magnitude)
     {
-        Vector3 originalPosition = transform.localPosition;
+        isShaking = true;
         float elapsed = 0f;
 
         while (elapsed < duration)
         {
-            transform.localPosition = originalPosition + new Vector3(Random.Range(-1f, 1f) * magnitude, Random.Range(-1f, 1f) * magnitude);
+            transform.localPosition = restPosition + new Vector3(Random.Range(-1f, 1f) * magnitude, Random.Range(-1f, 1f) * magnitude);
             elapsed += Time.deltaTime;
             yield return null;
         }
 
-        transform.localPosition = originalPosition;
+        transform.localPosition = restPosition;
+        isShaking = false;
     }
 }

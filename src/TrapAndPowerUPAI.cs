@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The computer player's hand on traps and power-ups: while its sensor finds a block below, it sets
-/// traps, and once able after a pickup it uses the held power-up.
+/// traps, and once able after a pickup it uses the held power-up over the next available block.
 /// </summary>
 public class TrapAndPowerUPAI : MonoBehaviour
 {
@@ -13,9 +13,11 @@ public class TrapAndPowerUPAI : MonoBehaviour
     private bool isAbleToUsePowerUp;
     private UsePowerUp usePowerUp;
     private SetTrap setTrap;
+    private Player player;
 
     void Start()
     {
+        player = GetComponentInParent<Player>();
         usePowerUp = GetComponentInParent<UsePowerUp>();
         setTrap = GetComponentInParent<SetTrap>();
     }
@@ -27,10 +29,12 @@ public class TrapAndPowerUPAI : MonoBehaviour
             return;
         }
 
+        // Asks again every frame while the power-up is still shown, since UsePowerUp skips a block
+        // that already holds one and clears the request.
         if (isAbleToUsePowerUp)
         {
-            usePowerUp.usePowerUPAI = true;
-            isAbleToUsePowerUp = false;
+            isAbleToUsePowerUp = System.Array.Exists(player.powerUpIcons, icon => icon.gameObject.activeSelf);
+            usePowerUp.usePowerUPAI = isAbleToUsePowerUp;
         }
 
         setTrap.setTrapAI = true;

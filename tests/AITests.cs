@@ -100,6 +100,15 @@ public class AITests
         host.Run(1.2f);
         Assert.True(bot.isKnockArmourActive);
         Assert.Null(bot.GetComponent<UsePowerUp>().active);
+
+        Block[] blocks = System.Array.ConvertAll(GameObject.FindGameObjectsWithTag("Block"), b => b.GetComponent<Block>());
+        foreach (Block block in blocks) block.isPowerUpOn = true;
+        Object.Instantiate(GameManager.instance.powerUps[0], bot.transform.position, Quaternion.identity);
+        host.Run(1.5f);
+        Assert.Equal("CrumbyFloor", bot.powerUpName);
+        foreach (Block block in blocks) block.isPowerUpOn = false;
+        host.Run(1f);
+        Assert.Contains(blocks, b => b.isPowerUpOn);
     }
 
     [Fact]

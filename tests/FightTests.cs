@@ -183,6 +183,7 @@ public class FightTests
         host.Hold(KeyCode.U);
         host.Run(0.05f);
         Assert.NotEqual(new Vector3(0, 20, -10), camera.position);
+        CameraShake.instance.ShakeCamera(0.5f, 0.1f);
         Assert.Equal(0.15f, Time.timeScale, 2);
         Assert.Equal(0f, ui.currentUltValue);
         host.Run(1.5f);
