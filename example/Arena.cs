@@ -117,6 +117,7 @@ public static partial class Scenes
         power.attackFX = Fx("AttackFX"); power.attackFXTransform = power.powerAttackFXPos = root.transform; power.getHitFX = Fx("GetHitFX");
         power.weakPowerAtkParticle = power.mediumPowerAtkParticle = power.strongPowerAtkParticle = Fx("PowerAttackParticle");
         power.weakGetCrystal = Obj("Weak Crystal", 0, 1, root); power.mediumGetCrystal = Obj("Medium Crystal", 0, 1, root); power.strongGetCrystal = Obj("Strong Crystal", 0, 1, root);
+        foreach (GameObject indicator in new[] { power.weakGetCrystal, power.mediumGetCrystal, power.strongGetCrystal }) indicator.SetActive(false);
         power.weakPowerAttackFX = Fx("WeakPowerAttackFX"); power.mediumPowerAttackFX = Fx("MediumPowerAttackFX"); power.strongPowerAttackFX = Fx("StrongPowerAttackFX");
         power.powerAttackGetHitFX = Fx("PowerAttackGetHitFX"); power.airAttackHitFX = Fx("AirAttackHitFX"); power.airGetHitFX = Fx("AirGetHitFX");
 

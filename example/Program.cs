@@ -83,8 +83,9 @@ public class Host
     public static string Report(Player p)
     {
         if (!p) return "gone";
-        return string.Format(CultureInfo.InvariantCulture, "{0} {1} at {2} lives {3} ult {4} crystals {5} power {6} armour {7}",
-            p.name, p.gameObject.activeSelf ? "active" : "out", p.transform.position, p.playerLife, p.GetComponent<PlayerUI>().currentUltValue,
+        PlayerUI ui = p.GetComponent<PlayerUI>();
+        return string.Format(CultureInfo.InvariantCulture, "{0} {1} at {2} lives {3} health {4} ult {5} crystals {6} power {7} armour {8}",
+            p.name, p.gameObject.activeSelf ? "active" : "out", p.transform.position, p.playerLife, ui.health, ui.currentUltValue,
             p.GetComponent<PlayerPowerAttack>().powerCrystalCount, string.IsNullOrEmpty(p.powerUpName) ? "-" : p.powerUpName, p.isKnockArmourActive ? "on" : "off");
     }
 
