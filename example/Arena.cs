@@ -9,8 +9,8 @@ public static partial class Scenes
     {
         GameObject go = Obj(type + " Block", x, y, null, "Block", BlockLayer);
         go.AddComponent<Rigidbody2D>().isKinematic = true;
-        Box(go, 3.96f, 2f, false);
-        Box(go, 3.96f, 2f, true);
+        Box(go, 4f, 2f, false);
+        Box(go, 4f, 2f, true);
         SpriteRenderer renderer = go.AddComponent<SpriteRenderer>();
         renderer.sprite = new Sprite { name = type };
         Block block = go.AddComponent<Block>();

@@ -38,7 +38,7 @@ public class FightTests
         host.Run(1f);
         Assert.Equal(18f, p1.transform.position.y, 0);
 
-        Play.Place(p1, 8.48f, 18);
+        Play.Place(p1, 8f, 18);
         host.Run(0.5f);
         host.Hold(KeyCode.W);
         host.Run(1.5f);
