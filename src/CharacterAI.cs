@@ -244,7 +244,7 @@ public class CharacterAI : MonoBehaviour
                     {
                         target = currentPlayerInGame[i].transform;
                         movementAI.target = currentPlayerInGame[i].transform;
-                        break;
+                        return;
                     }
                 }            
             }         
@@ -258,7 +258,7 @@ public class CharacterAI : MonoBehaviour
                 {
                     target = currentPlayerInGame[i].transform;
                     movementAI.target = currentPlayerInGame[i].transform;
-                    break;
+                    return;
                 }
             }
         }
@@ -283,8 +283,7 @@ public class CharacterAI : MonoBehaviour
             playerMovement.isAbleToMove = false;
             yield return new WaitForSeconds(30);
         }
-
-        if (currentPlayerInGame.Count == 1)
+        else if (currentPlayerInGame.Count == 1)
         {
             i = 0;
             target = currentPlayerInGame[i].transform;

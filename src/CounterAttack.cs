@@ -38,6 +38,8 @@ public class CounterAttack : MonoBehaviour
             // The check is strictly greater than 5, so a player with exactly 5 ult cannot counter.
             if(playerUI.currentUltValue > 5f)
             {
+                // A running counter is stopped, so its end does not cut the new one short.
+                StopAllCoroutines();
                 StartCoroutine(Counter());
                 playerUI.UpdateUltProgress(-5);
                 nextFire = Time.time + counterCD;

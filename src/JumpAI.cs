@@ -98,6 +98,7 @@ public class JumpAI : MonoBehaviour
             movementAI.isMovementAIActive = true;
             isForwardJumping = false;
             playerMovement.isjumpAIForwardJumpActive = false;
+            playerMovement.jumpAI = false;
             isForwardJumpAIActive = false;
             forwardJumping = false;
         }
@@ -120,6 +121,7 @@ public class JumpAI : MonoBehaviour
             movementAI.isMovementAIActive = true;
             isForwardJumping = false;
             playerMovement.isjumpAIForwardJumpActive = false;
+            playerMovement.jumpAI = false;
             isForwardJumpAIActive = false;
         }
     }
@@ -137,6 +139,7 @@ public class JumpAI : MonoBehaviour
             movementAI.isMovementAIActive = true;
             isForwardJumping = false;
             playerMovement.isjumpAIForwardJumpActive = false;
+            playerMovement.jumpAI = false;
             isForwardJumpAIActive = false;
         }
     }

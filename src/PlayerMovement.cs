@@ -190,9 +190,11 @@ public class PlayerMovement : MonoBehaviour
     {
         if (isAttackedInAir)
         {
-            // Invoked again on every frame the flag stays set, so several callbacks queue up; the
-            // first one to fire ends the state.
-            Invoke("DisableAttackedInAir", 0.9f);
+            // Scheduled once while the flag stays set, so no stale callback ends a later state.
+            if (!IsInvoking("DisableAttackedInAir"))
+            {
+                Invoke("DisableAttackedInAir", 0.9f);
+            }
             return true;
         }
 
@@ -205,7 +207,8 @@ public class PlayerMovement : MonoBehaviour
             return true;
         } 
 
-        if (isWeakPowerAttackActivated)
+        // Each dash timer is scheduled once while its flag stays set.
+        if (isWeakPowerAttackActivated && !IsInvoking("DisablePowerAttackSpeed"))
         {
             Invoke("DisablePowerAttackSpeed", 0.7f);
         }
@@ -215,7 +218,10 @@ public class PlayerMovement : MonoBehaviour
         {
             isAbleToMove = false;
             coll.enabled = false;
-            Invoke("DisablePowerAttackSpeed", 1f);
+            if (!IsInvoking("DisablePowerAttackSpeed"))
+            {
+                Invoke("DisablePowerAttackSpeed", 1f);
+            }
             return true;
         }
 

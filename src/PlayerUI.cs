@@ -38,6 +38,7 @@ public class PlayerUI : MonoBehaviour
 
     public void ResetHealth()
     {
+        health = playerHealth.Length;
         for(int i = 0; i < playerHealth.Length; i++)
         {
             playerHealth[i].gameObject.SetActive(true);

@@ -131,10 +131,10 @@ public class PlayerUltimate : MonoBehaviour
         // the player's own footing.
         RaycastHit2D hit = Physics2D.Raycast(ultCheckPoint.position, Vector2.down, 2f, blockLayer);
 
+        // Cleared first, so in the air no block remembered from an earlier ultimate is spared.
+        blockBelowPlayer = null;
         if (hit)
         {
-            // blockBelowPlayer is not cleared when the ray misses, so a block remembered from an
-            // earlier ultimate can be spared again.
             blockBelowPlayer = hit.collider.gameObject.GetComponent<Block>();
         }
 

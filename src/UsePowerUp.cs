@@ -116,6 +116,8 @@ public class UsePowerUp : MonoBehaviour
     /// </summary>
     public IEnumerator ActivateBlock()
     {
+        // Kept for this activation, as a later use may point the field at another block.
+        Block block = this.block;
         GameObject cloneFX = Instantiate(blockFX, block.transform.position, block.transform.rotation);
         block.blockPowerUpColor = player.playerColor;
         block.blockFX = cloneFX;

@@ -29,6 +29,21 @@ public class AITests
         }
         Assert.True(picked.Count >= 3);
 
+        float[] xs = { 40, -10, 0, 10 };
+        for (int i = 0; i < 4; i++)
+        {
+            Play.P(i).GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Static;
+            Play.Place(Play.P(i), xs[i], 18);
+        }
+        host.Run(2.1f);
+        for (int frame = 0; frame < 360; frame++)
+        {
+            host.Run(1f / 60f);
+            for (int i = 1; i < 4; i++) Assert.NotEqual(Play.P(0).transform, Brain(i).target);
+        }
+        for (int i = 0; i < 4; i++) Play.P(i).GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Dynamic;
+        Play.Place(Play.P(0), -14, 18);
+
         Play.P(2).gameObject.SetActive(false);
         Play.P(3).gameObject.SetActive(false);
         host.Run(4.1f);
@@ -39,6 +54,11 @@ public class AITests
             if (Brain(0).target != Brain(0).safePoint) picked.Add(Brain(0).target);
         }
         Assert.Equal(Play.P(1).transform, Assert.Single(picked));
+
+        Play.P(1).gameObject.SetActive(false);
+        Play.P(0).GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Static;
+        host.Run(40f);
+        Assert.DoesNotContain(host.Lines, l => l.Contains("error"));
     }
 
     [Fact]
@@ -62,6 +82,16 @@ public class AITests
             forwardJumped |= bot.aiGO.GetComponentInChildren<JumpAI>().isForwardJumping;
         }
         Assert.True(forwardJumped);
+        var jumper = bot.aiGO.GetComponentInChildren<JumpAI>();
+        var movement = bot.GetComponent<PlayerMovement>();
+        jumper.StopAllCoroutines();
+        jumper.isJumpAIActive = jumper.isForwardJumpAIActive = jumper.isForwardJumping = movement.jumpAI = false;
+        Play.Place(bot, 0, 31);
+        host.Run(0.3f);
+        Play.Place(bot, 0, 100);
+        jumper.StartCoroutine(jumper.ForwardJumpLeft());
+        host.Run(1.6f);
+        Assert.False(movement.jumpAI);
         Play.Place(Play.P(0), 2, 30);
         Play.P(0).GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Static;
         Play.Place(bot, 2, 18);

@@ -93,6 +93,12 @@ public class FightTests
         Assert.True(p2.GetComponent<PlayerMovement>().isAttackedInAir);
         Assert.True(p2.GetComponent<Rigidbody2D>().velocity.y > 30f);
         Assert.Equal(25f, p1.GetComponent<PlayerUI>().currentUltValue);
+        host.Run(1f);
+        SideBySide(p1, p2, 34);
+        host.Run(0.1f);
+        host.Hold(KeyCode.F);
+        host.Run(0.5f);
+        Assert.True(p2.GetComponent<PlayerMovement>().isAttackedInAir);
 
         host.Run(2f);
         SideBySide(p1, p2);
@@ -133,6 +139,13 @@ public class FightTests
             Assert.Equal(0, ui.powerCrystalAmount);
             Assert.False(power.weakGetCrystal.activeSelf || power.mediumGetCrystal.activeSelf || power.strongGetCrystal.activeSelf);
         }
+        host.Run(1.1f);
+        SideBySide(p1, p2);
+        host.Run(0.3f);
+        power.powerCrystalCount = 2;
+        host.Hold(KeyCode.G);
+        host.Run(0.5f);
+        Assert.True(p2.GetComponent<PlayerMovement>().isMediumPowerAttackActivated);
 
         host.Run(3f);
         SideBySide(p1, p2);
