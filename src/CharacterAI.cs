@@ -33,7 +33,7 @@ public class CharacterAI : MonoBehaviour
     private bool isOnlyPlayerLeft;
     public bool recentlySpawned;
 
-    private int i;//random selection number
+    private int targetIndex;
 
     List<GameObject> currentPlayerInGame;
 
@@ -225,9 +225,9 @@ public class CharacterAI : MonoBehaviour
 
     private void ReselectTarget()
     {
-        i = UnityEngine.Random.Range(0, playerInGame.Count);
-        target = test[i].transform;
-        movementAI.target = test[i].transform;
+        targetIndex = UnityEngine.Random.Range(0, playerInGame.Count);
+        target = test[targetIndex].transform;
+        movementAI.target = test[targetIndex].transform;
     }
 
     private void SelectActiveTarget()
@@ -285,24 +285,24 @@ public class CharacterAI : MonoBehaviour
         }
         else if (currentPlayerInGame.Count == 1)
         {
-            i = 0;
-            target = currentPlayerInGame[i].transform;
-            movementAI.target = currentPlayerInGame[i].transform;
+            targetIndex = 0;
+            target = currentPlayerInGame[targetIndex].transform;
+            movementAI.target = currentPlayerInGame[targetIndex].transform;
         }
         else
         {
             // A random pick is kept only if it is active, above y 1.75 and left of x 30. Otherwise
             // SelectActiveTarget decides.
-            i = UnityEngine.Random.Range(0, currentPlayerInGame.Count);
+            targetIndex = UnityEngine.Random.Range(0, currentPlayerInGame.Count);
 
-            if (currentPlayerInGame[i].gameObject.activeSelf == true)
+            if (currentPlayerInGame[targetIndex].gameObject.activeSelf == true)
             {
-                if (currentPlayerInGame[i].gameObject.transform.position.y > 1.75f)
+                if (currentPlayerInGame[targetIndex].gameObject.transform.position.y > 1.75f)
                 {
-                    if (currentPlayerInGame[i].gameObject.transform.position.x < 30f)
+                    if (currentPlayerInGame[targetIndex].gameObject.transform.position.x < 30f)
                     {
-                        target = currentPlayerInGame[i].transform;
-                        movementAI.target = currentPlayerInGame[i].transform;
+                        target = currentPlayerInGame[targetIndex].transform;
+                        movementAI.target = currentPlayerInGame[targetIndex].transform;
                     }
                     else
                     {

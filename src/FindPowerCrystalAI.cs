@@ -9,7 +9,7 @@ public class FindPowerCrystalAI : MonoBehaviour
     [HideInInspector]
     public Transform crystalPos;
 
-    private GameObject[] array;
+    private GameObject[] powerCrystals;
 
     // Start is called before the first frame update
     void Start()
@@ -23,14 +23,14 @@ public class FindPowerCrystalAI : MonoBehaviour
     /// </summary>
     public Transform GetCrystalPosition()
     {
-        array = GameObject.FindGameObjectsWithTag("PowerCrystal");
+        powerCrystals = GameObject.FindGameObjectsWithTag("PowerCrystal");
 
-        if (array.Length != 0)
+        if (powerCrystals.Length != 0)
         {
             crystalPos = GameObject.FindGameObjectWithTag("PowerCrystal").transform;
         }
 
-        Array.Clear(array, 0, array.Length);
+        Array.Clear(powerCrystals, 0, powerCrystals.Length);
 
         if (crystalPos != null)
         {
