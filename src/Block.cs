@@ -56,8 +56,7 @@ public class Block : MonoBehaviour
         adjacentBlocks.Add(this);
         // Saved before the block can move, so every respawn path puts the replacement back where
         // this one began.
-        startingTransform = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-        transform.position = transform.position + Vector3.zero;
+        startingTransform = transform.position;
         fallingBlock = GetComponent<FallingBlock>();
         spriteRenderer = GetComponent<SpriteRenderer>();
     }
@@ -161,13 +160,8 @@ public class Block : MonoBehaviour
         {
             Destroy(blockFX);
         }
-        bool isDestroyed = false;
-        if(isDestroyed == false)
-        {
-            Destroy(gameObject);
-            GameManager.instance.StartCoroutine(GameManager.instance.RespawnBlock(startingTransform, blockType, blockSprite));
-            isDestroyed = true;
-        }
+        Destroy(gameObject);
+        GameManager.instance.StartCoroutine(GameManager.instance.RespawnBlock(startingTransform, blockType, blockSprite));
     }
 
     private void OnBlockCol()

@@ -69,7 +69,7 @@ public class PlayerUI : MonoBehaviour
     void UpdateUltBar()
     {
         // Example: 50 of 100 gives a ratio of 0.5, so the bar is drawn at half width.
-        ultRatio = (float)currentUltValue / maxUltValue;
+        ultRatio = currentUltValue / maxUltValue;
         currentUltBar.rectTransform.localScale = new Vector3(ultRatio, 1, 1);
     }
 
