@@ -228,8 +228,7 @@ public class GameManager : MonoBehaviour
     {
         // Only the first three power-up prefabs are ever chosen.
         int rand = Random.Range(0, 3);
-        GameObject temp = Instantiate(powerUps[rand], powerUpSpawnLocation[randomPowerUpNo].location.position, powerUpSpawnLocation[randomPowerUpNo].location.rotation);
-        PowerUp powerUp = temp.GetComponent<PowerUp>();
+        PowerUp powerUp = Instantiate(powerUps[rand], powerUpSpawnLocation[randomPowerUpNo].location.position, powerUpSpawnLocation[randomPowerUpNo].location.rotation).GetComponent<PowerUp>();
         if (powerUp != null)
         {
             powerUp.locationIndex = randomPowerUpNo;
@@ -249,8 +248,7 @@ public class GameManager : MonoBehaviour
 
         if (powerCrystalSpawnLocation[randomPowerCrystalNo].isSpawned == false)
         {
-            GameObject temp = Instantiate(powerCrystal, powerCrystalSpawnLocation[randomPowerCrystalNo].location.position, powerCrystalSpawnLocation[randomPowerCrystalNo].location.rotation); ;
-            PowerCrystal newPowerCrystal = temp.GetComponent<PowerCrystal>();
+            PowerCrystal newPowerCrystal = Instantiate(powerCrystal, powerCrystalSpawnLocation[randomPowerCrystalNo].location.position, powerCrystalSpawnLocation[randomPowerCrystalNo].location.rotation).GetComponent<PowerCrystal>();
             if (newPowerCrystal != null)
             {
                 newPowerCrystal.spawnLocation = randomPowerCrystalNo;
