@@ -576,7 +576,7 @@ public class PlayerMovement : MonoBehaviour
                 contactBlockInAir = true;
                 // Touching a block while airborne nudges the player down 2 units per second to
                 // slide off ledges.
-                transform.Translate(Vector3.down * 2f  * Time.deltaTime);
+                transform.Translate(Vector3.down * glidingSpeed * Time.deltaTime);
             }
         }
     }
@@ -587,7 +587,7 @@ public class PlayerMovement : MonoBehaviour
             if (!isGrounded)
             {
                 contactBlockInAir = true;
-                transform.Translate(Vector3.down * 2f * Time.deltaTime);
+                transform.Translate(Vector3.down * glidingSpeed * Time.deltaTime);
             }
         }
     }
